@@ -261,7 +261,7 @@ namespace SharpUtils
 		public bool CopyCheckedFile(string strFromFile, string strToFile)
 		{
 			// Both files are opened read/write with OpenOrCreate, so a missing destination is
-			// created as an empty file before the checks below.
+			// created as an empty file before the checks below; it is emptied before the copy.
 			FileDetails fileDetailsFromFile = new FileDetails(strFromFile);
 			FileDetails fileDetailsToFile = new FileDetails(strToFile);
 			bool bProceed = false;
@@ -278,6 +278,7 @@ namespace SharpUtils
 			{
 				streamFromFile = fileDetailsFromFile.GetStream;
 				streamToFile = fileDetailsToFile.GetStream;
+				streamToFile.SetLength(0);
 
 				if ( Copy() )
 				{
@@ -425,6 +426,7 @@ namespace SharpUtils
 			{
 				// do copy and if it fails close the file streams and error
 				// otherwise return true
+				streamToFile.SetLength(0);
 				if ( Copy() )
 				{
 					bError = false;	

@@ -205,9 +205,12 @@ namespace SharpUtils
 			this.LogToXMLFile = log.LogToXMLFile;
 			this.FileName = log.FileName;
 			this.UseTimeStamp = log.UseTimeStamp;
-			// Shares the writer but not the use flags, so the copy never logs; closing either
-			// instance closes the shared writer.
+			// Shares the writer and the event log, so the copy logs where the original logs;
+			// closing either instance closes the shared writer.
 			xmlWriter = log.xmlWriter;
+			simpleEventLog = log.simpleEventLog;
+			bUseXMLFile = log.bUseXMLFile;
+			bUseEventLog = log.bUseEventLog;
 		}
 
 		/// <summary>
