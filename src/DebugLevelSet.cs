@@ -1,11 +1,8 @@
-using System;
-
 namespace SharpUtils
 {
 	/// <summary>
 	/// Levels used by DebugLevel and Logger, from the most severe, Errors, to DebugOnly.
 	/// </summary>
-	[Serializable]
 	public enum DebugLevelSet
 	{
 		Errors,
