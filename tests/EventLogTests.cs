@@ -47,7 +47,7 @@ namespace SharpUtils.Tests
 			EventLogEntry entry = Assert.Single(Entries("TypedLog"));
 			Assert.Equal(EventLogEntryType.Information, entry.EntryType);
 			Assert.EndsWith(" all", entry.Message);
-			DateTime.Parse(entry.Message.Substring(0, entry.Message.Length - 4));
+			DateTime.Parse(entry.Message.Substring(0, entry.Message.Length - " all".Length));
 		}
 
 		[Fact]

@@ -49,7 +49,7 @@ namespace SharpUtils.Tests
 			DateTime.Parse(entry.SelectSingleNode("Time").InnerText);
 			string strMessage = entry.SelectSingleNode("Message").InnerText;
 			Assert.EndsWith(" error", strMessage);
-			DateTime.Parse(strMessage.Substring(0, strMessage.Length - 6));
+			DateTime.Parse(strMessage.Substring(0, strMessage.Length - " error".Length));
 		}
 
 		[Fact]
