@@ -60,8 +60,8 @@ namespace SharpUtils
 			if ( nDebugLevel == level )
 				return true;
 
-			// if we only want warnings and erros test for error
-			if ( level == DebugLevelSet.WarningsAndErrors || level == DebugLevelSet.Errors )
+			// a level as severe as the level set or more is printed
+			if ( level <= nDebugLevel )
 				return true;
 
 			return false;

@@ -225,9 +225,19 @@ namespace SharpUtils
 			return bError ? false:true;
 		}
 
+		private bool OpenedDetails(FileDetails fileDetailsFromFile, FileDetails fileDetailsToFile)
+		{
+			// a file that failed to open has no stream to copy
+			bError = fileDetailsFromFile.Error || fileDetailsToFile.Error;
+			strError.Remove(0, strError.Length);
+			if ( bError )
+				strError.Append(fileDetailsFromFile.Error ? fileDetailsFromFile.ErrorMessage : fileDetailsToFile.ErrorMessage);
+
+			return bError ? false:true;
+		}
+
 		/// <summary>
-		/// Streams are closed only on success; after a failed open or copy they stay open until
-		/// reused or collected.
+		/// The streams opened here are closed after the copy, whether it succeeds or fails.
 		/// </summary>
 		public bool CopyFile(string strFromFile, string strToFile)
 		{
@@ -240,6 +250,7 @@ namespace SharpUtils
 			// to file stream
 			if ( !OpenFile(strToFile, false) )
 			{
+				streamFromFile.Close();
 				bError = true;
 				return false;
 			}
@@ -253,6 +264,8 @@ namespace SharpUtils
 			}
 			else
 			{
+				streamFromFile.Close();
+				streamToFile.Close();
 				bError = true;
 				return false;
 			}
@@ -260,11 +273,26 @@ namespace SharpUtils
 
 		public bool CopyCheckedFile(string strFromFile, string strToFile)
 		{
+			// a missing source is an error, not an empty file to create and copy
+			if ( !File.Exists(strFromFile) )
+			{
+				bError = true;
+				strError.Remove(0, strError.Length);
+				strError.Append("Error opening file " + strFromFile + " reason the file does not exist");
+				return false;
+			}
 			// Both files are opened read/write with OpenOrCreate, so a missing destination is
 			// created as an empty file before the checks below; it is emptied before the copy.
 			FileDetails fileDetailsFromFile = new FileDetails(strFromFile);
 			FileDetails fileDetailsToFile = new FileDetails(strToFile);
 			bool bProceed = false;
+
+			if ( !OpenedDetails(fileDetailsFromFile, fileDetailsToFile) )
+			{
+				fileDetailsFromFile.Dispose();
+				fileDetailsToFile.Dispose();
+				return false;
+			}
 
 			// if the file doesn't exist then we always copy
 			if ( !fileDetailsToFile.GetInfo.Exists )
@@ -292,13 +320,16 @@ namespace SharpUtils
 				}
 				else
 				{
+					fileDetailsFromFile.Dispose();
+					fileDetailsToFile.Dispose();
 					bError = true;
 					return false;
 				}
 			}
 
 			// Returns false both when skipped and after a copy failure; Error tells them apart.
-			// Skipped files are not disposed here.
+			fileDetailsFromFile.Dispose();
+			fileDetailsToFile.Dispose();
 			return false;
 		}
 
@@ -323,9 +354,10 @@ namespace SharpUtils
 			}
 			else
 			{
-				// On failure only the caller's source stream is closed; the destination opened
-				// here stays open.
+				// On failure both the caller's source stream and the destination opened here
+				// are closed.
 				streamFromFile.Close();
+				streamToFile.Close();
 				bError = true;
 				return false;
 			}
@@ -353,6 +385,7 @@ namespace SharpUtils
 			}
 			else
 			{
+				streamFromFile.Close();
 				streamToFile.Close();
 				bError = true;
 				return false;
@@ -384,6 +417,9 @@ namespace SharpUtils
 		{
 			// The caller's FileDetails streams are used as is and read or written from their
 			// current positions.
+			if ( !OpenedDetails(fileDetailsFromFile, fileDetailsToFile) )
+				return false;
+
 			streamFromFile = fileDetailsFromFile.GetStream;
 			streamToFile = fileDetailsToFile.GetStream;
 
@@ -405,6 +441,9 @@ namespace SharpUtils
 		public bool CopyCheckedFile(FileDetails fileDetailsFromFile, FileDetails fileDetailsToFile)
 		{
 			bool bProceed = false;
+			if ( !OpenedDetails(fileDetailsFromFile, fileDetailsToFile) )
+				return false;
+
 			// Unlike the path overload, these streams are closed here when the copy is skipped.
 			streamFromFile = fileDetailsFromFile.GetStream;
 			FileInfo fromInfo = fileDetailsFromFile.GetInfo;
@@ -441,7 +480,7 @@ namespace SharpUtils
 				}
 			}
 
-			// Also returned when the copy is skipped, with Error left from the last operation.
+			// Also returned when the copy is skipped, with Error false.
 			return false;
 		}
 	}

@@ -60,9 +60,9 @@ namespace SharpUtils
 
 		public void Dispose()
 		{
-			// Throws NullReferenceException if Open failed before the stream was created or was
-			// never called.
-			readStream.Close();
+			// there is no stream when Open failed or was never called
+			if ( readStream != null )
+				readStream.Close();
 		}
 
 		public bool Open(string strLocation)

@@ -24,6 +24,7 @@ namespace SharpUtils
 
 		private bool bUseEventLog;		// to log to the event log
 		private bool bUseXMLFile;		// to log to the xml file
+		private bool bCopy;				// a copy leaves closing the shared writer to Close
 
 		public bool LogToEventViewer
 		{
@@ -206,11 +207,12 @@ namespace SharpUtils
 			this.FileName = log.FileName;
 			this.UseTimeStamp = log.UseTimeStamp;
 			// Shares the writer and the event log, so the copy logs where the original logs;
-			// closing either instance closes the shared writer.
+			// closing either instance closes the shared writer, but a copy's finalizer leaves it.
 			xmlWriter = log.xmlWriter;
 			simpleEventLog = log.simpleEventLog;
 			bUseXMLFile = log.bUseXMLFile;
 			bUseEventLog = log.bUseEventLog;
+			bCopy = true;
 		}
 
 		/// <summary>
@@ -221,7 +223,7 @@ namespace SharpUtils
 		{
 			try
 			{
-				if ( xmlWriter != null )
+				if ( xmlWriter != null && !bCopy )
 					xmlWriter.Close();
 			}
 			catch ( System.ObjectDisposedException )

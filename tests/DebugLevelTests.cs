@@ -9,11 +9,11 @@ namespace SharpUtils.Tests
 	public class DebugLevelTests
 	{
 		[Fact]
-		public void TestDebugLevelLetsThroughErrorsWarningsAndItsOwnLevel()
+		public void TestDebugLevelLetsThroughItsOwnLevelAndMoreSevereOnes()
 		{
 			DebugLevel debugLevel = new DebugLevel(DebugLevelSet.Errors);
 			Assert.True(debugLevel.TestDebugLevel(DebugLevelSet.Errors));
-			Assert.True(debugLevel.TestDebugLevel(DebugLevelSet.WarningsAndErrors));
+			Assert.False(debugLevel.TestDebugLevel(DebugLevelSet.WarningsAndErrors));
 			Assert.False(debugLevel.TestDebugLevel(DebugLevelSet.All));
 			Assert.False(debugLevel.TestDebugLevel(DebugLevelSet.DebugOnly));
 
@@ -21,6 +21,7 @@ namespace SharpUtils.Tests
 			Assert.Equal(DebugLevelSet.All, debugLevel.Level);
 			Assert.Equal(DebugLevelSet.DebugOnly, DebugLevel.currentLevel);
 			Assert.True(debugLevel.TestDebugLevel(DebugLevelSet.All));
+			Assert.True(debugLevel.TestDebugLevel(DebugLevelSet.WarningsAndErrors));
 			Assert.False(debugLevel.TestDebugLevel(DebugLevelSet.DebugOnly));
 		}
 	}

@@ -42,6 +42,7 @@ namespace SharpUtils.Tests
 
 			Assert.False(fileDetails.Open(""));
 			Assert.True(fileDetails.Error);
+			new FileDetails().Dispose();
 		}
 	}
 }

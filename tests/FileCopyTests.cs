@@ -80,6 +80,22 @@ namespace SharpUtils.Tests
 		}
 
 		[Fact]
+		public void CopyCheckedFileFailsOnAMissingSourceOrAnUnopenedDestination()
+		{
+			string strFrom = WriteFile("from.txt", "hello", 0);
+			string strMissing = Path.Combine(strFolder, "missing.txt");
+			FileCopy fileCopy = new FileCopy();
+
+			Assert.False(fileCopy.CopyCheckedFile(strMissing, WriteFile("to.txt", "old", 10)));
+			Assert.True(fileCopy.Error);
+			Assert.False(File.Exists(strMissing));
+
+			Assert.False(fileCopy.CopyCheckedFile(strFrom, Path.Combine(strFolder, "missing", "to.txt")));
+			Assert.True(fileCopy.Error);
+			Assert.Contains("missing", fileCopy.ErrorMessage);
+		}
+
+		[Fact]
 		public void CopyCheckedFileDetailsReplacesAnOlderLongerDestination()
 		{
 			string strFrom = WriteFile("from.txt", "newer text", 0);

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Runtime.CompilerServices;
 using System.Xml;
 using SharpUtils;
 using Xunit;
@@ -52,18 +53,25 @@ namespace SharpUtils.Tests
 			DateTime.Parse(strMessage.Substring(0, strMessage.Length - " error".Length));
 		}
 
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void LogThroughACopy(Logger logger)
+		{
+			new Logger(logger).Log(DebugLevelSet.Errors, "from copy");
+		}
+
 		[Fact]
-		public void ACopyLogsToTheOriginalsFile()
+		public void ACopyLogsToTheOriginalsFileAndItsFinalizerLeavesItOpen()
 		{
 			Logger logger = new Logger(strFile, "Log");
-			Logger copy = new Logger(logger);
+			LogThroughACopy(logger);
+			GC.Collect();
+			GC.WaitForPendingFinalizers();
 			logger.Log(DebugLevelSet.Errors, "from original");
-			copy.Log(DebugLevelSet.Errors, "from copy");
 			logger.Close();
 
 			XmlNodeList messages = Load().SelectNodes("Errors/Message");
 			Assert.Equal(2, messages.Count);
-			Assert.Equal("from copy", messages[1].InnerText);
+			Assert.Equal("from copy", messages[0].InnerText);
 		}
 	}
 }
