@@ -42,7 +42,7 @@ namespace SharpUtils
 		{
 			get
 			{
-				return bLogToXMLFile;;
+				return bLogToXMLFile;
 			}
 			set
 			{
