@@ -180,7 +180,7 @@ namespace SharpUtils
 			strError.Remove(0, strError.Length);
 			try
 			{
-				// Private helper that no shown method calls.
+				// Private helper that no method in this class calls.
 				StreamReader sr = new StreamReader(streamFromFile);
 				StreamWriter sw = new StreamWriter(streamToFile);
 
